@@ -46,15 +46,18 @@ std::vector<SimObject> objects;
 SIMCONNECT_OBJECT_ID nextObjectId = 1;
 std::vector<std::unique_ptr<Connection>> connections;
 
-// The connection of a handle, with the call counted as one more packet sent; null for an unknown handle.
-Connection* sending(HANDLE hSimConnect) {
+// Runs a call on the connection of a handle, counted as one more packet sent, under the lock; an unknown
+// handle fails.
+template<typename Call>
+HRESULT onConnection(HANDLE hSimConnect, Call call) {
+  std::lock_guard<std::mutex> lock(mutex);
   for (auto& connection : connections) {
     if (connection.get() == hSimConnect) {
       ++connection->sendId;
-      return connection.get();
+      return call(*connection);
     }
   }
-  return nullptr;
+  return E_FAIL;
 }
 
 template<typename Message>
@@ -125,161 +128,133 @@ HRESULT SimConnect_Close(HANDLE hSimConnect) {
 }
 
 HRESULT SimConnect_GetNextDispatch(HANDLE hSimConnect, SIMCONNECT_RECV** ppData, DWORD* pcbData) {
-  std::lock_guard<std::mutex> lock(mutex);
-  Connection* connection = sending(hSimConnect);
-  if (!connection) {
-    return E_FAIL;
-  }
-  for (auto& request : connection->dataRequests) {
-    std::vector<double> values;
-    for (const auto& name : connection->definitions[request.defineId]) {
-      values.push_back(*datum(userAircraft, name));
+  return onConnection(hSimConnect, [&](Connection& connection) {
+    for (auto& request : connection.dataRequests) {
+      std::vector<double> values;
+      for (const auto& name : connection.definitions[request.defineId]) {
+        values.push_back(*datum(userAircraft, name));
+      }
+      if (values != request.lastSent) {
+        size_t size = sizeof(SIMCONNECT_RECV_SIMOBJECT_DATA) - sizeof(DWORD) + values.size() * sizeof(double);
+        auto& message = queue<SIMCONNECT_RECV_SIMOBJECT_DATA>(connection, SIMCONNECT_RECV_ID_SIMOBJECT_DATA, size);
+        message.dwRequestID = request.requestId;
+        message.dwObjectID = SIMCONNECT_OBJECT_ID_USER;
+        message.dwDefineID = request.defineId;
+        message.dwentrynumber = 1;
+        message.dwoutof = 1;
+        message.dwDefineCount = static_cast<DWORD>(values.size());
+        std::copy(values.begin(), values.end(), reinterpret_cast<double*>(&message.dwData));
+        request.lastSent = values;
+      }
     }
-    if (values != request.lastSent) {
-      size_t size = sizeof(SIMCONNECT_RECV_SIMOBJECT_DATA) - sizeof(DWORD) + values.size() * sizeof(double);
-      auto& message = queue<SIMCONNECT_RECV_SIMOBJECT_DATA>(*connection, SIMCONNECT_RECV_ID_SIMOBJECT_DATA, size);
-      message.dwRequestID = request.requestId;
-      message.dwObjectID = SIMCONNECT_OBJECT_ID_USER;
-      message.dwDefineID = request.defineId;
-      message.dwentrynumber = 1;
-      message.dwoutof = 1;
-      message.dwDefineCount = static_cast<DWORD>(values.size());
-      std::copy(values.begin(), values.end(), reinterpret_cast<double*>(&message.dwData));
-      request.lastSent = values;
+    if (connection.messages.empty()) {
+      return E_FAIL;
     }
-  }
-  if (connection->messages.empty()) {
-    return E_FAIL;
-  }
-  connection->dispatched = std::move(connection->messages.front());
-  connection->messages.pop_front();
-  *ppData = reinterpret_cast<SIMCONNECT_RECV*>(connection->dispatched.data());
-  *pcbData = static_cast<DWORD>(connection->dispatched.size());
-  return S_OK;
+    connection.dispatched = std::move(connection.messages.front());
+    connection.messages.pop_front();
+    *ppData = reinterpret_cast<SIMCONNECT_RECV*>(connection.dispatched.data());
+    *pcbData = static_cast<DWORD>(connection.dispatched.size());
+    return S_OK;
+  });
 }
 
 HRESULT SimConnect_SubscribeToSystemEvent(HANDLE hSimConnect, SIMCONNECT_CLIENT_EVENT_ID EventID, const char* SystemEventName) {
-  std::lock_guard<std::mutex> lock(mutex);
-  Connection* connection = sending(hSimConnect);
-  if (!connection) {
-    return E_FAIL;
-  }
-  if (std::string(SystemEventName) != "Sim") {
-    return queueException(*connection, SIMCONNECT_EXCEPTION_NAME_UNRECOGNIZED, 2);
-  }
-  auto& message = queue<SIMCONNECT_RECV_EVENT>(*connection, SIMCONNECT_RECV_ID_EVENT);
-  message.uGroupID = SIMCONNECT_UNUSED;
-  message.uEventID = EventID;
-  message.dwData = running ? 1 : 0;
-  return S_OK;
+  return onConnection(hSimConnect, [&](Connection& connection) {
+    if (std::string(SystemEventName) != "Sim") {
+      return queueException(connection, SIMCONNECT_EXCEPTION_NAME_UNRECOGNIZED, 2);
+    }
+    auto& message = queue<SIMCONNECT_RECV_EVENT>(connection, SIMCONNECT_RECV_ID_EVENT);
+    message.uGroupID = SIMCONNECT_UNUSED;
+    message.uEventID = EventID;
+    message.dwData = running ? 1 : 0;
+    return S_OK;
+  });
 }
 
 HRESULT SimConnect_AddToDataDefinition(HANDLE hSimConnect, SIMCONNECT_DATA_DEFINITION_ID DefineID, const char* DatumName, const char*, SIMCONNECT_DATATYPE, float, DWORD) {
-  std::lock_guard<std::mutex> lock(mutex);
-  Connection* connection = sending(hSimConnect);
-  if (!connection) {
-    return E_FAIL;
-  }
-  if (!datum(userAircraft, DatumName)) {
-    return queueException(*connection, SIMCONNECT_EXCEPTION_NAME_UNRECOGNIZED, 2);
-  }
-  connection->definitions[DefineID].push_back(DatumName);
-  return S_OK;
+  return onConnection(hSimConnect, [&](Connection& connection) {
+    if (!datum(userAircraft, DatumName)) {
+      return queueException(connection, SIMCONNECT_EXCEPTION_NAME_UNRECOGNIZED, 2);
+    }
+    connection.definitions[DefineID].push_back(DatumName);
+    return S_OK;
+  });
 }
 
 HRESULT SimConnect_RequestDataOnSimObject(HANDLE hSimConnect, SIMCONNECT_DATA_REQUEST_ID RequestID, SIMCONNECT_DATA_DEFINITION_ID DefineID, SIMCONNECT_OBJECT_ID ObjectID, SIMCONNECT_PERIOD, SIMCONNECT_DATA_REQUEST_FLAG, DWORD, DWORD, DWORD) {
-  std::lock_guard<std::mutex> lock(mutex);
-  Connection* connection = sending(hSimConnect);
-  if (!connection) {
-    return E_FAIL;
-  }
-  if (ObjectID != SIMCONNECT_OBJECT_ID_USER) {
-    return queueException(*connection, SIMCONNECT_EXCEPTION_UNRECOGNIZED_ID, 3);
-  }
-  connection->dataRequests.push_back(DataRequest{RequestID, DefineID, {}});
-  return S_OK;
+  return onConnection(hSimConnect, [&](Connection& connection) {
+    if (ObjectID != SIMCONNECT_OBJECT_ID_USER) {
+      return queueException(connection, SIMCONNECT_EXCEPTION_UNRECOGNIZED_ID, 3);
+    }
+    connection.dataRequests.push_back(DataRequest{RequestID, DefineID, {}});
+    return S_OK;
+  });
 }
 
 HRESULT SimConnect_SetDataOnSimObject(HANDLE hSimConnect, SIMCONNECT_DATA_DEFINITION_ID DefineID, SIMCONNECT_OBJECT_ID ObjectID, SIMCONNECT_DATA_SET_FLAG, DWORD, DWORD, void* pDataSet) {
-  std::lock_guard<std::mutex> lock(mutex);
-  Connection* connection = sending(hSimConnect);
-  if (!connection) {
-    return E_FAIL;
-  }
-  SimObject* object = ownObject(hSimConnect, ObjectID);
-  if (!object) {
-    return queueException(*connection, SIMCONNECT_EXCEPTION_UNRECOGNIZED_ID, 2);
-  }
-  const double* values = static_cast<const double*>(pDataSet);
-  for (const auto& name : connection->definitions[DefineID]) {
-    *datum(*object, name) = *values++;
-  }
-  return S_OK;
+  return onConnection(hSimConnect, [&](Connection& connection) {
+    SimObject* object = ownObject(hSimConnect, ObjectID);
+    if (!object) {
+      return queueException(connection, SIMCONNECT_EXCEPTION_UNRECOGNIZED_ID, 2);
+    }
+    const double* values = static_cast<const double*>(pDataSet);
+    for (const auto& name : connection.definitions[DefineID]) {
+      *datum(*object, name) = *values++;
+    }
+    return S_OK;
+  });
 }
 
 HRESULT SimConnect_AICreateSimulatedObject(HANDLE hSimConnect, const char* szContainerTitle, SIMCONNECT_DATA_INITPOSITION InitPos, SIMCONNECT_DATA_REQUEST_ID RequestID) {
-  std::lock_guard<std::mutex> lock(mutex);
-  Connection* connection = sending(hSimConnect);
-  if (!connection) {
-    return E_FAIL;
-  }
-  if (std::string(szContainerTitle).empty()) {
-    return queueException(*connection, SIMCONNECT_EXCEPTION_CREATE_OBJECT_FAILED, 1);
-  }
-  objects.push_back(SimObject{nextObjectId++, hSimConnect, szContainerTitle, InitPos.Latitude, InitPos.Longitude, InitPos.Heading});
-  auto& message = queue<SIMCONNECT_RECV_ASSIGNED_OBJECT_ID>(*connection, SIMCONNECT_RECV_ID_ASSIGNED_OBJECT_ID);
-  message.dwRequestID = RequestID;
-  message.dwObjectID = objects.back().id;
-  return S_OK;
+  return onConnection(hSimConnect, [&](Connection& connection) {
+    if (std::string(szContainerTitle).empty()) {
+      return queueException(connection, SIMCONNECT_EXCEPTION_CREATE_OBJECT_FAILED, 1);
+    }
+    objects.push_back(SimObject{nextObjectId++, hSimConnect, szContainerTitle, InitPos.Latitude, InitPos.Longitude, InitPos.Heading});
+    auto& message = queue<SIMCONNECT_RECV_ASSIGNED_OBJECT_ID>(connection, SIMCONNECT_RECV_ID_ASSIGNED_OBJECT_ID);
+    message.dwRequestID = RequestID;
+    message.dwObjectID = objects.back().id;
+    return S_OK;
+  });
 }
 
 HRESULT SimConnect_AIRemoveObject(HANDLE hSimConnect, SIMCONNECT_OBJECT_ID ObjectID, SIMCONNECT_DATA_REQUEST_ID) {
-  std::lock_guard<std::mutex> lock(mutex);
-  Connection* connection = sending(hSimConnect);
-  if (!connection) {
-    return E_FAIL;
-  }
-  SimObject* object = ownObject(hSimConnect, ObjectID);
-  if (!object) {
-    return queueException(*connection, SIMCONNECT_EXCEPTION_UNRECOGNIZED_ID, 1);
-  }
-  objects.erase(objects.begin() + (object - objects.data()));
-  return S_OK;
+  return onConnection(hSimConnect, [&](Connection& connection) {
+    SimObject* object = ownObject(hSimConnect, ObjectID);
+    if (!object) {
+      return queueException(connection, SIMCONNECT_EXCEPTION_UNRECOGNIZED_ID, 1);
+    }
+    objects.erase(objects.begin() + (object - objects.data()));
+    return S_OK;
+  });
 }
 
 HRESULT SimConnect_MapClientDataNameToID(HANDLE hSimConnect, const char* szClientDataName, SIMCONNECT_CLIENT_DATA_ID ClientDataID) {
-  std::lock_guard<std::mutex> lock(mutex);
-  Connection* connection = sending(hSimConnect);
-  if (!connection) {
-    return E_FAIL;
-  }
-  connection->clientDataNames[ClientDataID] = szClientDataName;
-  return S_OK;
+  return onConnection(hSimConnect, [&](Connection& connection) {
+    connection.clientDataNames[ClientDataID] = szClientDataName;
+    return S_OK;
+  });
 }
 
 HRESULT SimConnect_AddToClientDataDefinition(HANDLE hSimConnect, SIMCONNECT_CLIENT_DATA_DEFINITION_ID, DWORD, DWORD, float, DWORD) {
   // The only client data area here, VRS_TacPack, holds one DWORD: there is no layout to remember.
-  std::lock_guard<std::mutex> lock(mutex);
-  return sending(hSimConnect) ? S_OK : E_FAIL;
+  return onConnection(hSimConnect, [](Connection&) { return S_OK; });
 }
 
 HRESULT SimConnect_RequestClientData(HANDLE hSimConnect, SIMCONNECT_CLIENT_DATA_ID ClientDataID, SIMCONNECT_DATA_REQUEST_ID RequestID, SIMCONNECT_CLIENT_DATA_DEFINITION_ID DefineID, SIMCONNECT_CLIENT_DATA_PERIOD, SIMCONNECT_CLIENT_DATA_REQUEST_FLAG, DWORD, DWORD, DWORD) {
-  std::lock_guard<std::mutex> lock(mutex);
-  Connection* connection = sending(hSimConnect);
-  if (!connection) {
-    return E_FAIL;
-  }
-  // Without TacPack, its data area does not exist and nothing ever arrives.
-  if (tacPackInstalled && connection->clientDataNames[ClientDataID] == "VRS_TacPack") {
-    auto& message = queue<SIMCONNECT_RECV_CLIENT_DATA>(*connection, SIMCONNECT_RECV_ID_CLIENT_DATA);
-    message.dwRequestID = RequestID;
-    message.dwDefineID = DefineID;
-    message.dwentrynumber = 1;
-    message.dwoutof = 1;
-    message.dwDefineCount = 1;
-    message.dwData = 1; // logged in
-  }
-  return S_OK;
+  return onConnection(hSimConnect, [&](Connection& connection) {
+    // Without TacPack, its data area does not exist and nothing ever arrives.
+    if (tacPackInstalled && connection.clientDataNames[ClientDataID] == "VRS_TacPack") {
+      auto& message = queue<SIMCONNECT_RECV_CLIENT_DATA>(connection, SIMCONNECT_RECV_ID_CLIENT_DATA);
+      message.dwRequestID = RequestID;
+      message.dwDefineID = DefineID;
+      message.dwentrynumber = 1;
+      message.dwoutof = 1;
+      message.dwDefineCount = 1;
+      message.dwData = 1; // logged in
+    }
+    return S_OK;
+  });
 }
 
 void SimConnectStandIn_SetRunning(bool isRunning) {
