@@ -1,5 +1,6 @@
 #include "GroundPosition.h"
 
+#include <algorithm>
 #include <cmath>
 
 namespace {
