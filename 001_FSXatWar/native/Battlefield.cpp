@@ -44,17 +44,12 @@ void Battlefield::tick() {
   for (auto& placement : placements) {
     GroundUnit& unit = *placement.unit;
     GroundPosition position = unit.position().getClone();
-    if (!running) {
-      if (placement.inSimulator) {
-        simulator.removeObject(placement.handle);
-        placement.inSimulator = false;
-      }
-    } else if (!placement.inSimulator) {
-      if (playerBubble.entered(position)) {
+    if (!placement.inSimulator) {
+      if (running && playerBubble.entered(position)) {
         placement.handle = simulator.createObject(unit.modelName(), position, unit.altitude, unit.pitch, unit.onGround, unit.airspeed);
         placement.inSimulator = true;
       }
-    } else if (playerBubble.left(position)) {
+    } else if (!running || playerBubble.left(position)) {
       simulator.removeObject(placement.handle);
       placement.inSimulator = false;
     } else {

@@ -1,5 +1,6 @@
 #pragma once
 
+#include <functional>
 #include <memory>
 
 // A source of events that EventManager polls every round of its main loop.
@@ -20,3 +21,15 @@ private:
   // Emptied when this provider dies, so that a manager which outlives it skips it.
   std::shared_ptr<EventProvider*> cell;
 };
+
+#ifndef SWIG
+// An event provider that hands processEvents on to its owner.
+class ForwardingEventProvider : public EventProvider {
+public:
+  ForwardingEventProvider(std::function<void()> process) : process(std::move(process)) {}
+  void processEvents() override { process(); }
+
+private:
+  std::function<void()> process;
+};
+#endif

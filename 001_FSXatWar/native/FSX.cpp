@@ -15,7 +15,7 @@ struct PositionData {
 
 FSX::FSX(Logger& fsxLogger, Logger& vrsTacPackLogger, Logger& simConnectLogger)
     : connected(false), fsxLogger(fsxLogger), vrsTacPackLogger(vrsTacPackLogger), simConnectLogger(simConnectLogger),
-      simConnectEventProvider(*this), vrsTacPackLoggedIn_(false) {
+      simConnectEventProvider([this]() { processEvents(); }), vrsTacPackLoggedIn_(false) {
 }
 
 FSX::~FSX() {

@@ -28,15 +28,6 @@ public:
 #endif
 
 private:
-  class SimConnectEventProvider : public EventProvider {
-  public:
-    SimConnectEventProvider(FSX& fsx) : fsx(fsx) {}
-    void processEvents() override { fsx.processEvents(); }
-
-  private:
-    FSX& fsx;
-  };
-
   // An object asked for; SimConnect gives its id later, and what is asked before that waits for it.
   struct SimObject {
     std::string modelName;
@@ -54,7 +45,7 @@ private:
   Logger& fsxLogger;
   Logger& vrsTacPackLogger;
   Logger& simConnectLogger;
-  SimConnectEventProvider simConnectEventProvider;
+  ForwardingEventProvider simConnectEventProvider;
   ObservableScalar<bool> vrsTacPackLoggedIn_;
   HANDLE simConnect = nullptr;
   std::chrono::steady_clock::time_point nextOpenAttempt;

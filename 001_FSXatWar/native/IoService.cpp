@@ -2,7 +2,7 @@
 
 #include <algorithm>
 
-IoService::IoService(EventManager& eventManager) : eventProvider(*this) {
+IoService::IoService(EventManager& eventManager) : eventProvider([this]() { fireDueTimers(); }) {
   eventManager.addEventProvider(eventProvider);
 }
 

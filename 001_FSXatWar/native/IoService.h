@@ -20,18 +20,9 @@ public:
 #endif
 
 private:
-  class TimerEventProvider : public EventProvider {
-  public:
-    TimerEventProvider(IoService& ioService) : ioService(ioService) {}
-    void processEvents() override { ioService.fireDueTimers(); }
-
-  private:
-    IoService& ioService;
-  };
-
   void fireDueTimers();
 
-  TimerEventProvider eventProvider;
+  ForwardingEventProvider eventProvider;
   std::atomic<bool> running{false};
   std::vector<std::weak_ptr<Timer>> timers;
 };
