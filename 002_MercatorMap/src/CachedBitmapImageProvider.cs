@@ -84,52 +84,56 @@ public class CachedBitmapImageProvider : ICachedBitmapImageProvider {
 
 		public void Begin() {
 			try {
-				// Matching is by Uri equality, so two requests for the same tile share one cache
-				// entry and one download.
-				var cacheIndex = bitmapImageCache.FindIndex(b => b.RequestUri == requestUri);
-				if (cacheIndex == -1) {
-					if (cacheLevel == BitmapImageProviderCacheLevel.CacheOnly)
-						exception = new WebException("Cache entry not found, and cacheLevel is set to CacheOnly.", WebExceptionStatus.CacheEntryNotFound);
-					else {
-						StartDownload();
-						return;
-					}
-				}
-				else {
-					// A hit moves the entry to the end of the list, which protects it from
-					// eviction; eviction removes entries from the front.
-					cacheIndex = MoveToEndOfCache(cacheIndex);
-					result = bitmapImageCache[cacheIndex];
-					// Locks the entry because RaiseDownloadCompleted sets the result and reads the
-					// handlers under the same lock; subscribing here cannot miss a completion.
-					lock (result) {
-						if (result.IsDownloading) {
-							if (cacheLevel == BitmapImageProviderCacheLevel.CacheOnly)
-								exception = new WebException("Cache entry not found, and cacheLevel is set to CacheOnly.", WebExceptionStatus.CacheEntryNotFound);
-							else {
-								result.DownloadCompleted += DownloadCompleted;
-								return;
-							}
+				// Every request, on whatever thread, shares bitmapImageCache, so it is read and changed
+				// under its lock only.
+				lock (bitmapImageCache) {
+					// Matching is by Uri equality, so two requests for the same tile share one cache
+					// entry and one download.
+					var cacheIndex = bitmapImageCache.FindIndex(b => b.RequestUri == requestUri);
+					if (cacheIndex == -1) {
+						if (cacheLevel == BitmapImageProviderCacheLevel.CacheOnly)
+							exception = new WebException("Cache entry not found, and cacheLevel is set to CacheOnly.", WebExceptionStatus.CacheEntryNotFound);
+						else {
+							StartDownload();
+							return;
 						}
-						else if (result.Exception != null) {
-							var webException = result.Exception as WebException;
-							// A 403 or 404 answer is kept as a final failure and is not retried,
-							// since a new download would most likely fail the same way.
-							if (webException != null && webException.Status == WebExceptionStatus.ProtocolError) {
-								var httpWebResponse = webException.Response as HttpWebResponse;
-								if (httpWebResponse != null && (httpWebResponse.StatusCode == HttpStatusCode.Forbidden || httpWebResponse.StatusCode == HttpStatusCode.NotFound))
-									exception = result.Exception;
-							}
-							if (exception == null) {
+					}
+					else {
+						// A hit moves the entry to the end of the list, which protects it from
+						// eviction; eviction removes entries from the front.
+						cacheIndex = MoveToEndOfCache(cacheIndex);
+						result = bitmapImageCache[cacheIndex];
+						// Locks the entry because RaiseDownloadCompleted sets the result and reads the
+						// handlers under the same lock; subscribing here cannot miss a completion.
+						lock (result) {
+							if (result.IsDownloading) {
 								if (cacheLevel == BitmapImageProviderCacheLevel.CacheOnly)
-									exception = result.Exception;
+									exception = new WebException("Cache entry not found, and cacheLevel is set to CacheOnly.", WebExceptionStatus.CacheEntryNotFound);
 								else {
-									// Any other stored failure is dropped and the tile is fetched
-									// again, unless the caller asked for the cache only.
-									bitmapImageCache.Remove(result);
-									result = null;
-									StartDownload();
+									result.DownloadCompleted += DownloadCompleted;
 									return;
+								}
+							}
+							else if (result.Exception != null) {
+								var webException = result.Exception as WebException;
+								// A 403 or 404 answer is kept as a final failure and is not retried,
+								// since a new download would most likely fail the same way.
+								if (webException != null && webException.Status == WebExceptionStatus.ProtocolError) {
+									var httpWebResponse = webException.Response as HttpWebResponse;
+									if (httpWebResponse != null && (httpWebResponse.StatusCode == HttpStatusCode.Forbidden || httpWebResponse.StatusCode == HttpStatusCode.NotFound))
+										exception = result.Exception;
+								}
+								if (exception == null) {
+									if (cacheLevel == BitmapImageProviderCacheLevel.CacheOnly)
+										exception = result.Exception;
+									else {
+										// Any other stored failure is dropped and the tile is fetched
+										// again, unless the caller asked for the cache only.
+										bitmapImageCache.Remove(result);
+										result = null;
+										StartDownload();
+										return;
+									}
 								}
 							}
 						}
@@ -304,6 +308,8 @@ public class CachedBitmapImageProvider : ICachedBitmapImageProvider {
 			// OnLoad decodes the whole stream during EndInit, so the memory stream can be disposed
 			// in Cleanup afterwards.
 			bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+			// The writes left the position at the end: decoding starts from the first byte.
+			memoryStream.Position = 0;
 			bitmapImage.StreamSource = memoryStream;
 			bitmapImage.DecodePixelWidth = TileSize;
 			bitmapImage.DecodePixelHeight = TileSize;
